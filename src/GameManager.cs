@@ -350,7 +350,7 @@ public class GameManager : MonoBehaviour {
             Invoke("AnimateKnob", .5f);
         }
 
-        if (Application.loadedLevelName == "Tutorial" || racemode == RaceMode.None)
+        if (Application.loadedLevelName == "Tutorial" || racemode == RaceMode.Single)
             Database.isBattle = false;
         else
             Database.isBattle = true;
@@ -428,7 +428,7 @@ public class GameManager : MonoBehaviour {
             Ghost.instance.StartRecord();
             Ghost.instance.StartPlay();
 
-            if (racemode != RaceMode.None && isLoad)
+            if (racemode != RaceMode.Single && isLoad)
             {
                 // The argument is true when the rival is a recorded run rather than a computer
                 // enemy. ghostDistance is only set on this path; otherwise it keeps
@@ -732,10 +732,10 @@ public class GameManager : MonoBehaviour {
         Transform last = activeModul[activeModul.Count - 1].GetComponent<ObjectReference>().modulEnd;
         Vector3 despawnPos = last.position;
 
-        // modulCounter grows by one per call and is never wrapped, so a run longer than the modul
-        // array runs past its end.
-        Debug.Log("Nama : " + modul[modulCounter].name);
-        GameObject go = ObjectPool.instance.GetObjectForType(modul[modulCounter].name, false);
+        // After the last piece, the run goes on with the pieces after the first.
+        GameObject next = modul[1 + (modulCounter - 1) % (modul.Length - 1)];
+        Debug.Log("Nama : " + next.name);
+        GameObject go = ObjectPool.instance.GetObjectForType(next.name, false);
         go.transform.position = despawnPos;
         go.transform.rotation = Quaternion.identity;
         ObjectReference oRef = go.GetComponent<ObjectReference>();

@@ -268,6 +268,8 @@ public class GarageManager : MonoBehaviour {
                     if (cash >= 100)
                     {
                         Database.racemode = RaceMode.Multiplayer;
+                        PlayerPrefs.SetInt("Car", selectedCar);
+                        PlayerPrefs.SetInt("Level", selectedLevel);
                         PhotonNetwork.JoinOrCreateRoom(roomName, ro, TypedLobby.Default);
                         clickFx.Play();
                     }
@@ -1525,7 +1527,7 @@ public class GarageManager : MonoBehaviour {
     {
         currentCar = Instantiate(cars[selectedCar], Vector3.zero, Quaternion.identity) as GameObject;
         Motorcycle_Controller moc = currentCar.GetComponent<Motorcycle_Controller>();
-        if (moc.formFactor == Motorcycle_Controller.FormFactor.Car)
+        if (moc.formFactor == Motorcycle_Controller.form.CAR)
         {
             moc.driver.Play("car_idle");
         }

@@ -24,12 +24,12 @@ public class GroundDetection : MonoBehaviour
 
     void Update() { }
 
-    void FixedUpdate() { }
+    void FixedUpdate() { if (parentObj != null) DetectTerrain(); }
 
 
     public static bool IsAllWheelOnTerrain(GameObject parentGo)
     {
-        return true;
+        return !groundDetectorDictionary.ContainsKey(parentGo) || groundDetectorDictionary[parentGo].TrueForAll(g => g.isOnTerrain);
     }
 
     /// <summary>

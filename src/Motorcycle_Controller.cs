@@ -174,6 +174,8 @@ public class Motorcycle_Controller : MonoBehaviour
                 brake = true;
             else
                 brake = false;
+            left = GameInput.instance.RightLeft < 0f;
+            right = GameInput.instance.RightLeft > 0f;
 
             if (isPitching)
 			{
@@ -311,7 +313,7 @@ public class Motorcycle_Controller : MonoBehaviour
 
         audioSource.pitch = minPitch;
 		
-		if(GameManager.instance.loseState == GameManager.LoseState.Normal)
+		if(GameManager.instance.loseState == GameManager.LoseState.Crash)
 		{
 			CamMarker.instance.GetCameraFollow().target = target;
 			driver.animation.enabled = false;

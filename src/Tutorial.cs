@@ -326,6 +326,7 @@ public class Tutorial : MonoBehaviour {
 
 
 		GameManager.instance.GUIList.blackScreen.GetComponent<FadeFromBlack>().FadeOut();
+		Invoke("GoGarage", 1.2f);
 	}
 
 	private void GoGarage()

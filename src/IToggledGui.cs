@@ -1,0 +1,6 @@
+public interface IToggledGui {
+
+	void SetVisible(bool state);
+	bool IsVisible();
+	void SetEnable(bool state);
+}

@@ -1,0 +1,23 @@
+// Stands in for Unity's Android Java bridge: no Java runs here, so a call is printed and answers the default of its type.
+using System;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject
+	{
+		string cls;
+
+		public AndroidJavaObject(string className, params object[] args) { cls = className; }
+
+		public T CallStatic<T>(string methodName, params object[] args)
+		{
+			Console.WriteLine("AndroidJava: " + cls + "." + methodName + "(" + string.Join(", ", args) + ")");
+			return default(T);
+		}
+	}
+
+	public sealed class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}

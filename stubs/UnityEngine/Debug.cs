@@ -1,0 +1,18 @@
+// Stands in for UnityEngine.Debug: every log line goes to standard output.
+using System;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static bool isDebugBuild { get { return true; } }
+		public static void Log(object message) { Console.WriteLine(message); }
+		public static void Log(object message, Object context) { Console.WriteLine(message); }
+		public static void LogWarning(object message) { Console.WriteLine(message); }
+		public static void LogWarning(object message, Object context) { Console.WriteLine(message); }
+		public static void LogError(object message) { Console.WriteLine(message); }
+		public static void LogError(object message, Object context) { Console.WriteLine(message); }
+		public static void LogException(Exception exception) { Console.WriteLine(exception.GetType().Name + ": " + exception.Message); }
+		public static void LogException(Exception exception, Object context) { LogException(exception); }
+	}
+}
