@@ -1,5 +1,4 @@
 // Builder of the "Garage" scene: the menu phases, dialogs and shop on their own UI camera, and the showroom.
-using System.Collections.Generic;
 using UnityEngine;
 
 public static class GarageScene
@@ -163,7 +162,7 @@ public static class GarageScene
 		for (int i = 0; i < 3; i++)
 		{
 			UIButton b = Build.Button(free[i], gm.buyCashBox.transform, new Vector3(-300 + i * 300, 120, 0), null, null);
-			GameObject sign = Build.Text(i < 2 ? "Sold" : "NotAvailable", b.transform, new Vector3(0, -45, -1), i < 2 ? "Done" : "No ad ready").gameObject;
+			Build.Text(i < 2 ? "Sold" : "NotAvailable", b.transform, new Vector3(0, -45, -1), i < 2 ? "Done" : "No ad ready");
 			gm.buyCashBt.Add(b);
 		}
 		gm.localizedPrice = new SpriteText[4];

@@ -48,8 +48,8 @@ public static class Track
 	// Registers the paths Resources.Load and PhotonNetwork.Instantiate ask for.
 	public static void RegisterResources()
 	{
-		Resources.Register(BarkPath, Prefab("05_bark", () => Layered(Build.Box("05_bark", null, Vector3.zero, new Vector3(12, 1, 2.05f)), "Bark")));
-		Resources.Register(BridgePath, Prefab("bridge", () => Build.Box("bridge", null, Vector3.zero, new Vector3(12, 1, 18))));
+		Resources.Register(BarkPath, Prefab("05_bark", () => Skin(Layered(Build.Box("05_bark", null, Vector3.zero, new Vector3(12, 1, 2.05f)), "Bark").transform, new Vector3(0, 0.5f, 0), 2.05f)));
+		Resources.Register(BridgePath, Prefab("bridge", () => Skin(Build.Box("bridge", null, Vector3.zero, new Vector3(12, 1, 20)).transform, new Vector3(0, 0.5f, 0), 20)));
 		Resources.Register("NetworkManager", Prefab("NetworkManager", () =>
 		{
 			GameObject go = Build.Obj("NetworkManager", null, Vector3.zero);
@@ -80,12 +80,20 @@ public static class Track
 		return go;
 	}
 
-	// A floor block from z0 to z1 whose top is at y = top; deep enough to be a wall below any ledge.
+	// A floor block from z0 to z1 whose top is at y = top; deep enough to be a wall below any ledge. Its ground stays
+	// "Untagged" for GroundDetect; a thin trigger skin on top is the "Terrain" GroundDetection's rays look for.
 	static GameObject Floor(string name, Transform piece, float z0, float z1, float top)
 	{
 		if (piece == null)
 			piece = Build.Obj(name, null, Vector3.zero).transform;
+		Skin(piece, new Vector3(0, top, (z0 + z1) / 2), z1 - z0);
 		return Build.Box("floor", piece, new Vector3(0, top - 40, (z0 + z1) / 2), new Vector3(12, 80, z1 - z0));
+	}
+
+	static GameObject Skin(Transform parent, Vector3 top, float len)
+	{
+		Trigger("terrain", parent, top + new Vector3(0, 0.01f, 0), new Vector3(12, 0.02f, len)).tag = "Terrain";
+		return parent.gameObject;
 	}
 
 	static GameObject Trigger(string name, Transform piece, Vector3 pos, Vector3 size)
@@ -169,7 +177,7 @@ public static class Track
 				end = -14;
 				Floor(name, t, -42, -40, 10);
 				Floor(name, t, -40, 60, 0);
-				Gas(o, -3, 1.1f);
+				Gas(o, 1, 1.1f);
 				Trigger("go_backward_tutorial_trigger", t, new Vector3(0, 2, 30), new Vector3(12, 8, 2));
 				Floor(name, t, 60, len, end);
 				Trigger("go_airtime_tutorial_trigger", t, new Vector3(0, 1.2f, 65), new Vector3(12, 2, 6));

@@ -169,6 +169,7 @@ public static class Vehicles
 		Build.Add<SphereCollider>(w).radius = r;
 		Build.Add<Rigidbody>(w).mass = 2f;
 		Build.Add<GroundDetect>(w);
+		Build.Add<GroundDetection>(w);
 		Build.Add<MeshRenderer>(w);
 		return w.transform;
 	}

@@ -43,6 +43,28 @@ public static class WorldScene
 		cm.mainCamera.gameObject.tag = "MainCamera";
 		B.Add<Skybox>(cm.mainCamera.gameObject);
 		cm.introCamera = B.Cam("IntroCamera", marker.transform, new Vector3(15, 3, 5), 0);
+		Transform spawn = B.Obj("vehicle_spawn", null, new Vector3(0, 0.3f, 5)).transform;
+		CameraFollow follow = B.Add<CameraFollow>(cm.introCamera.gameObject);
+		follow.target = spawn;
+		follow.minXAndY = new Vector2(-100, -1000);
+		follow.maxXAndY = new Vector2(100000, 1000);
+
+		// scenery: a scrolling sky behind the track and hills whose meshes CombineChildren merges into one
+		GameObject sky = B.Obj("Sky", cm.mainCamera.transform, new Vector3(0, 0, 300));
+		B.Add<MeshRenderer>(sky);
+		B.Add<ScrollingUVs>(sky).uvAnimationRate = new Vector2(0.01f, 0);
+		GameObject hills = B.Obj("Hills", null, new Vector3(-40, -10, 0));
+		Material rock = new Material(Shader.Find("Diffuse"));
+		Mesh quad = new Mesh();
+		quad.vertices = new Vector3[] { new Vector3(0, 0, -30), new Vector3(0, 20, 0), new Vector3(0, 0, 30) };
+		quad.triangles = new int[] { 0, 1, 2 };
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject h = B.Obj("Hill" + i, hills.transform, new Vector3(0, 0, i * 60));
+			B.Add<MeshFilter>(h).sharedMesh = quad;
+			B.Add<MeshRenderer>(h).sharedMaterial = rock;
+		}
+		B.Add<CombineChildren>(hills);
 
 		B.Add<GameInput>(B.Obj("GameInput", null, Vector3.zero));
 		GameObject[] modul = Track.Modul(tutorial ? 5 : levelIdx);
@@ -84,7 +106,6 @@ public static class WorldScene
 			em.enemies.Add(d);
 		}
 
-		Transform spawn = B.Obj("vehicle_spawn", null, new Vector3(0, 0.3f, 5)).transform;
 		GameObject cine = B.Obj("CinematicCam", spawn, Vector3.zero);
 		B.Add<Camera>(cine);
 		gm.cinematic = B.Add<CinematicCam>(cine);

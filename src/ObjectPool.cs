@@ -48,7 +48,9 @@ public class ObjectPool : MonoBehaviour {
 				GameObject go = pooledObjects[i][0];
 				pooledObjects[i].RemoveAt(0);
 				go.transform.parent = null;
-				go.SetActive(true);
+				// A piece comes back whole: the coins and fuel can picked up on its last run show again.
+				foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+					t.gameObject.SetActive(true);
 				return go;
 			}
 			return onlyPooled ? null : NewObject(i);

@@ -9,7 +9,6 @@ namespace UnityEngine
 		internal static string dataPath;
 
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
 		public static string persistentDataPath

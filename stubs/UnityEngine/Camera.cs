@@ -6,9 +6,8 @@ namespace UnityEngine
 {
 	public sealed class Camera : Behaviour
 	{
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, depth;
 		public bool orthographic;
-		public int cullingMask = -1;
 
 		public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }

@@ -51,7 +51,6 @@ namespace UnityEngine
 					Engine.Sync(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return lit; } }
 		internal override bool On { get { return on; } }
 	}
 }

@@ -7,12 +7,8 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message, Object context) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.WriteLine(message); }
-		public static void LogError(object message, Object context) { Console.WriteLine(message); }
-		public static void LogException(Exception exception) { Console.WriteLine(exception.GetType().Name + ": " + exception.Message); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
+		public static void LogException(Exception exception, Object context) { Console.WriteLine(exception.GetType().Name + ": " + exception.Message); }
 	}
 }

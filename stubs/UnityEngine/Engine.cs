@@ -510,16 +510,11 @@ namespace UnityEngine
 			return j.handle;
 		}
 
-		internal static void StopJobs(MonoBehaviour owner, string name, bool invokes)
+		internal static void StopInvokes(MonoBehaviour owner, string name)
 		{
 			foreach (Job j in jobs)
-				if (j.owner == (object)owner && (j.routine == null) == invokes && (name == null || j.name == name))
+				if (j.owner == (object)owner && j.routine == null && (name == null || j.name == name))
 					Finish(j);
-		}
-
-		internal static bool HasJob(MonoBehaviour owner, string name)
-		{
-			return jobs.Exists(j => !j.done && j.owner == (object)owner && j.routine == null && j.name == name);
 		}
 
 		static void Finish(Job j)

@@ -21,6 +21,7 @@ namespace UnityEngine
 			}
 		}
 
+		// one "key<TAB>i|f<TAB>value" a line
 		internal static void Load()
 		{
 			prefs = new SortedDictionary<string, object>(StringComparer.Ordinal);
@@ -30,7 +31,7 @@ namespace UnityEngine
 			{
 				string[] p = line.Split('\t');
 				if (p.Length == 3)
-					prefs[p[0]] = p[1] == "i" ? int.Parse(p[2], CultureInfo.InvariantCulture) : p[1] == "f" ? float.Parse(p[2], CultureInfo.InvariantCulture) : (object)Uri.UnescapeDataString(p[2]);
+					prefs[p[0]] = p[1] == "i" ? int.Parse(p[2], CultureInfo.InvariantCulture) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -40,28 +41,20 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			List<string> lines = new List<string>();
 			foreach (KeyValuePair<string, object> e in Prefs)
-				lines.Add(e.Key + "\t" + (e.Value is int ? "i" : e.Value is float ? "f" : "s") + "\t" + (e.Value is string s ? Uri.EscapeDataString(s) : Text(e.Value)));
+				lines.Add(e.Key + "\t" + (e.Value is int ? "i" : "f") + "\t" + Text(e.Value));
 			File.WriteAllLines(FilePath, lines);
 		}
 
-		static string Text(object v) { return v is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(v, CultureInfo.InvariantCulture); }
+		static string Text(object v) { return v is float f ? f.ToString("R", CultureInfo.InvariantCulture) : v.ToString(); }
 
 		public static int GetInt(string key, int defaultValue = 0) { object v; return Prefs.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0) { object v; return Prefs.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { object v; return Prefs.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key)
-		{
-			if (Prefs.Remove(key))
-				Save();
-		}
 		public static void DeleteAll()
 		{
 			Prefs.Clear();

@@ -1,6 +1,5 @@
 // Stands in for UnityEngine.Resources and TextAsset: assets the host registers by path.
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -10,7 +9,6 @@ namespace UnityEngine
 
 		public static void Register(string path, Object asset) { assets[path] = asset; }
 		public static Object Load(string path) { Object o; return assets.TryGetValue(path, out o) ? o : null; }
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 		internal static void Clear()
 		{
 			foreach (Object o in assets.Values)
@@ -28,6 +26,5 @@ namespace UnityEngine
 			data = bytes;
 		}
 		public byte[] bytes { get { return data; } }
-		public string text { get { return Encoding.UTF8.GetString(data); } }
 	}
 }

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Vector3 lp, ls = Vector3.one;
@@ -35,8 +33,12 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public Transform parent { get { return par; } set { SetParent(value, true); } }
-		public void SetParent(Transform p, bool worldPositionStays)
+		public Transform parent
+		{
+			get { return par; }
+			set { SetParent(value); }
+		}
+		void SetParent(Transform p)
 		{
 			if (par == p)
 				return;
@@ -47,18 +49,15 @@ namespace UnityEngine
 			par = p;
 			if (p is object)
 				p.kids.Add(this);
-			if (worldPositionStays)
+			position = wp;
+			rotation = wr;
+			if (p is object)
 			{
-				position = wp;
-				rotation = wr;
-				if (p is object)
-				{
-					Vector3 s = p.lossyScale;
-					ls = new Vector3(s.x == 0 ? ws.x : ws.x / s.x, s.y == 0 ? ws.y : ws.y / s.y, s.z == 0 ? ws.z : ws.z / s.z);
-				}
-				else
-					ls = ws;
+				Vector3 s = p.lossyScale;
+				ls = new Vector3(s.x == 0 ? ws.x : ws.x / s.x, s.y == 0 ? ws.y : ws.y / s.y, s.z == 0 ? ws.z : ws.z / s.z);
 			}
+			else
+				ls = ws;
 			if (p is object && p.go.asset)
 				Engine.MakePrefab(go);
 			go.Refresh();
@@ -85,27 +84,14 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public bool IsChildOf(Transform p) { return this == p || (par is object && par.IsChildOf(p)); }
 		public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 v) { position = position + rotation * v; }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-				lr = lr * q;
-			else
-				rotation = q * rotation;
-		}
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		public void Translate(float x, float y, float z) { position = position + rotation * new Vector3(x, y, z); }
+		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 d = worldPosition - position;
 			if (d.sqrMagnitude > 0)
-				rotation = Quaternion.LookRotation(d, worldUp);
+				rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -119,7 +105,6 @@ namespace UnityEngine
 			return new Vector3(ls.x == 0 ? 0 : q.x / ls.x, ls.y == 0 ? 0 : q.y / ls.y, ls.z == 0 ? 0 : q.z / ls.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public Matrix4x4 localToWorldMatrix
 		{
 			get
