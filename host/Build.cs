@@ -74,4 +74,18 @@ public static class Build
 		}
 		return c;
 	}
+
+	// A UI root far from the 3D world, seen by its own orthographic camera, which the scene's UIManager casts its rays from.
+	public static Camera UI(string name, string camera, Vector3 position, float cameraZ, float orthoSize)
+	{
+		Transform root = Obj(name, null, position).transform;
+		Camera cam = Cam(camera, root, new Vector3(0, 0, cameraZ), orthoSize);
+		Add<GuiCameraRescale>(cam.gameObject);
+		UIManager um = Add<UIManager>(Obj("UIManager", root, Vector3.zero));
+		um.rayCamera = cam;
+		EZCameraSettings cs = new EZCameraSettings();
+		cs.camera = cam;
+		um.uiCameras = new EZCameraSettings[] { cs };
+		return cam;
+	}
 }

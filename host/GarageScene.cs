@@ -10,14 +10,8 @@ public static class GarageScene
 	public static void Create()
 	{
 		// the UI sits far from the showroom (at x 5000), seen by its own orthographic camera, 768 units tall
-		Transform ui = Build.Obj("UI", null, new Vector3(5000, 0, 0)).transform;
-		Camera uiCam = Build.Cam("UICamera", ui, new Vector3(0, 0, -500), 384);
-		Build.Add<GuiCameraRescale>(uiCam.gameObject);
-		UIManager um = Build.Add<UIManager>(Build.Obj("UIManager", ui, Vector3.zero));
-		um.rayCamera = uiCam;
-		EZCameraSettings cs = new EZCameraSettings();
-		cs.camera = uiCam;
-		um.uiCameras = new EZCameraSettings[] { cs };
+		Camera uiCam = Build.UI("UI", "UICamera", new Vector3(5000, 0, 0), -500, 384);
+		Transform ui = uiCam.transform.parent;
 
 		GameObject gmo = Build.Obj("GarageManager", null, Vector3.zero);
 		GarageManager gm = Build.Add<GarageManager>(gmo);

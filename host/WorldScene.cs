@@ -24,14 +24,8 @@ public static class WorldScene
 	public static GuiList Make(int levelIdx, bool tutorial)
 	{
 		Track.RegisterResources();
-		Transform gui = B.Obj("GUI", null, new Vector3(GX, 0, 0)).transform;
-		Camera guiCam = B.Cam("GUICamera", gui, new Vector3(0, 0, -100), 360);
-		B.Add<GuiCameraRescale>(guiCam.gameObject);
-		UIManager um = B.Add<UIManager>(B.Obj("UIManager", gui, Vector3.zero));
-		um.rayCamera = guiCam;
-		EZCameraSettings cs = new EZCameraSettings();
-		cs.camera = guiCam;
-		um.uiCameras = new EZCameraSettings[] { cs };
+		Camera guiCam = B.UI("GUI", "GUICamera", new Vector3(GX, 0, 0), -100, 360);
+		Transform gui = guiCam.transform.parent;
 
 		GameObject marker = B.Obj("CamMarker", null, Vector3.zero);
 		CamMarker cm = B.Add<CamMarker>(marker);
@@ -214,6 +208,8 @@ public static class WorldScene
 		Button("Quit", panel.transform, new Vector3(0, -120, 0), pbc, "ShowDialog");
 		gl.toggleSound = Toggle("ToggleSound", panel.transform, new Vector3(-200, -210, 0), "SoundOn", "SoundOff");
 		gl.toggleVibrate = Toggle("ToggleVibrate", panel.transform, new Vector3(200, -210, 0), "VibrateOn", "VibrateOff");
+		Button("ShareFacebook", panel.transform, new Vector3(-200, -300, 0), pbc, "ShareFacebook");
+		Button("ShareTwitter", panel.transform, new Vector3(200, -300, 0), pbc, "ShareTwitter");
 		gl.pauseParent = pbc.pauseParent = pause;
 		pbc.pausePanel = panel;
 		pbc.blackScreen = black;
@@ -248,8 +244,6 @@ public static class WorldScene
 		GameObject finish = B.Box("Finish", ft, new Vector3(0, -150, -5), new Vector3(200, 80, 1));
 		gl.finishObjects = new Transform[] { gl.endStatus.transform, gl.distanceFin.transform, gl.coinFin.transform, finish.transform, gl.rewardFin.transform };
 		gl.watchAds = Button("WatchAds", ft, new Vector3(300, -150, -5), ads, "WatchAd").gameObject;
-		Button("ShareFacebook", ft, new Vector3(-300, -150, -5), pbc, "ShareFacebook");
-		Button("ShareTwitter", ft, new Vector3(-300, -250, -5), pbc, "ShareTwitter");
 
 		gm.GUIList = gl;
 		return gl;

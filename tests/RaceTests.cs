@@ -275,8 +275,10 @@ public class RaceTests : RaceTest
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(gl.pauseParent.activeSelf);
 		float g = gm.gas;
-		Do("wait 1", "tap Quit");
+		Do("wait 1", "tap ShareFacebook", "tap ShareTwitter", "tap Quit");
 		Assert.Equal(g, gm.gas);
+		Assert.Contains("Facebook post: 5", Output);
+		Assert.Contains("Twitter post: 5", Output);
 		Assert.True(gl.dialogBox.activeSelf);
 		Do("tap DialogNo", "tap Resume", "wait 1");
 		Assert.False(gl.dialogBox.activeSelf);
@@ -296,11 +298,6 @@ public class RaceTests : RaceTest
 		Do("wait 2", "tap PauseButton", "tap Quit", "tap DialogOK", "wait 1");
 		Assert.Equal(1, Pref("isReturned"));
 		Assert.Equal("Garage", Application.loadedLevelName);
-		// share the distance from the results screen
-		Race(RaceMode.Single);
-		Do("wait 2", "hold MoveReverseButton 4", "wait 5", "tap ShareFacebook", "tap ShareTwitter");
-		Assert.Contains("Facebook post: 5", Output);
-		Assert.Contains("Twitter post: 5", Output);
 	}
 
 	[Fact]
