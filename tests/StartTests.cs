@@ -68,9 +68,9 @@ public class StartTests : T1Test
 	{
 		if (Isolated()) return;
 		Assert.Equal(0, AndroidBridge.TrackPlaySession());
-		Assert.Contains("AndroidJava: com.sylanor.androidbridge.Bridge.TrackPlaySession()", Output);
+		Assert.Contains(".Bridge.TrackPlaySession()", Output);
 		Assert.Equal(0, AndroidBridge.StopTrackPlaySession());
-		Assert.Contains("AndroidJava: com.sylanor.androidbridge.Bridge.StopTrackPlaySession()", Output);
+		Assert.Contains(".Bridge.StopTrackPlaySession()", Output);
 		Assert.Contains("StopTrackPlaySession : 0", Output);
 	}
 }

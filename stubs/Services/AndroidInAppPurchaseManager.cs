@@ -33,10 +33,10 @@ public class AndroidInAppPurchaseManager
 	public List<GoogleProductTemplate> products = new List<GoogleProductTemplate>();
 
 	static readonly string[,] catalogue = {
-		{ "com.sylanor.miniracingadventures.10000coins", "$0.99" },
-		{ "com.sylanor.miniracingadventures.60000coins", "$4.99" },
-		{ "com.sylanor.miniracingadventures.150000coins", "$9.99" },
-		{ "com.sylanor.miniracingadventures.500000coins", "$19.99" } };
+		{ PaymentManager.CASH_10000, "$0.99" },
+		{ PaymentManager.CASH_60000, "$4.99" },
+		{ PaymentManager.CASH_150000, "$9.99" },
+		{ PaymentManager.CASH_500000, "$19.99" } };
 
 	static bool answerPaid;
 
