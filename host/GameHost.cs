@@ -156,7 +156,7 @@ public static class GameHost
 			foreach (Camera k in Cameras())
 			{
 				Vector3 s = k.WorldToScreenPoint(c.bounds.center);
-				if (s.z > 0 && s.x >= 0 && s.y >= 0 && s.x <= Screen.width && s.y <= Screen.height)
+				if (OnScreen(s))
 				{
 					cam = k;
 					p = new Vector3(s.x, s.y, 0);
@@ -175,6 +175,11 @@ public static class GameHost
 			return true;
 		}
 		return false;
+	}
+
+	static bool OnScreen(Vector3 s)
+	{
+		return s.z > 0 && s.x >= 0 && s.y >= 0 && s.x <= Screen.width && s.y <= Screen.height;
 	}
 
 	static List<Camera> Cameras()
@@ -199,11 +204,11 @@ public static class GameHost
 		return l;
 	}
 
-	// what a player could see: a shown renderer (if any) and no zero scale up the hierarchy
+	// what a player could see: a shown renderer (if any), on screen for some camera, and no zero scale up the hierarchy
 	static bool Visible(Component c)
 	{
 		Renderer r = c.GetComponent<Renderer>();
-		if (r != null && !r.enabled)
+		if (r != null && !r.enabled || !Cameras().Exists(k => OnScreen(k.WorldToScreenPoint(c.transform.position))))
 		{
 			return false;
 		}

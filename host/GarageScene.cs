@@ -131,7 +131,9 @@ public static class GarageScene
 		GuiScreenReposition rep = Build.Add<GuiScreenReposition>(gm.panelCoin.gameObject);
 		rep.relativePoint = GuiScreenReposition.eRelativePoint.TOP_RIGHT;
 		rep.screenRelativePosition = new Vector3(-260, -94, 0);
-		Build.Add<GuiHideController>(gm.panelCoin.gameObject).hideDirection = GuiHideController.eHideDirection.TOP;
+		GuiHideController hide = Build.Add<GuiHideController>(gm.panelCoin.gameObject);
+		hide.hideDirection = GuiHideController.eHideDirection.TOP;
+		hide.hideType = GuiHideController.eHideType.EASEOUTEXPO;
 		gm.infoBt = Build.Button("Credits", ui, new Vector3(-590, 320, 0), gm, "ShowCredits").gameObject;
 		gm.watchBt = Build.Button("WatchOffer", ui, new Vector3(-440, 320, 0), gm, "WatchOffer").gameObject;
 

@@ -3,7 +3,7 @@ using Unity.Advertisements;
 
 public class UnityAdsHelper : MonoBehaviour {
 
-	public string gameId = "00000";
+	string gameId = "00000";
 	public string zoneId = string.Empty;
 
 	private bool wasReady;

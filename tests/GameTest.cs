@@ -100,6 +100,8 @@ public abstract class GameTest : IDisposable
 		{
 			Console.SetOut(console);
 			try { Directory.Delete(data, true); } catch (IOException) { }
+			// the engine reports a script's exception and goes on, as Unity does: no test may cause one
+			Assert.DoesNotContain("Exception: ", Output);
 		}
 	}
 }

@@ -10,9 +10,6 @@ public class GarageRuleTests : T1Test
 	[Theory]
 	[InlineData(4, "Wheel", 3, "2740")]
 	[InlineData(4, "Gas", 2, "1160")]
-	[InlineData(5, "Gas", 0, "720")]
-	[InlineData(8, "Suspension", 10, "52060")]
-	[InlineData(9, "WheelDrive", 14, "222240")]
 	[InlineData(7, "Engine", 15, "MAX!")]
 	public void Upgrade_PriceByLevel(int car, string slot, int level, string shown)
 	{

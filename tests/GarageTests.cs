@@ -68,6 +68,8 @@ public class GarageTests : T1Test
 		Motorcycle_Controller m = Find<Motorcycle_Controller>();
 		Assert.Equal(3, m.carIdx);
 		Assert.Equal(400f, m.driveTorque, 3);
+		Assert.False(m.GetComponent<Player>().enabled);
+		Assert.DoesNotContain("Exception", Output);
 		Assert.Contains(" Next ", Buttons());
 		// a drag on empty space turns the showroom camera, the fling keeps it spinning
 		Transform pivot = Obj("CameraPivot").transform;
@@ -201,7 +203,7 @@ public class GarageTests : T1Test
 		Assert.Contains("Coins10000.Price10000: $0.99", Look());
 		Assert.Contains("Coins500000.Price500000: $19.99", Look());
 		Do("tap Coins10000");
-		Assert.Contains("Pop-up: Purchase Failed: Payment not made", Output);
+		Assert.Contains("pop-up: Purchase Failed: Payment not made", Look());
 		Assert.Contains("Cash: 88888888", Look());
 		Assert.DoesNotContain("Price10000", Look());
 		AndroidInAppPurchaseManager.AnswerPaidForTest(true);
@@ -215,8 +217,12 @@ public class GarageTests : T1Test
 		Assert.Contains("Pop-up: Check Your Internet: Purchase Failed!", Output);
 		Assert.Equal(88948888, Pref("Cash"));
 		IOSInAppPurchaseManager.AnswerPaidForTest(true);
+		PlayerPrefs.SetInt("AdRemoved", 0);
+		Database.adRemoved = false;
 		PaymentManager.buyItem(PaymentManager.CASH_150000);
 		Assert.Equal(89098888, Pref("Cash"));
+		Assert.Equal(1, Pref("AdRemoved"));
+		Assert.True(Database.adRemoved);
 	}
 
 	[Fact]
@@ -237,5 +243,8 @@ public class GarageTests : T1Test
 		Assert.StartsWith("== World1", Look());
 		Assert.Equal(PhotonServer.RemoteRoom.name, PhotonNetwork.room.name);
 		Assert.Equal("88888788", cash.Text);
+		// joined as the client, its own ClientReady starts the race
+		Assert.Contains("rpc ClientReady", PhotonServer.log);
+		Assert.Contains("OnInitGameCompleted", Output);
 	}
 }

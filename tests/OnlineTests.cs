@@ -68,14 +68,17 @@ public class OnlineTests : RaceTest
 		Assert.True(PhotonNetwork.room.open);
 	}
 
-	[Fact]
-	public void Beating_HisCrashBehindMeWinsAtOnce()
+	// his crash or his leaving while behind me
+	[Theory]
+	[InlineData("remote dead")]
+	[InlineData("remote leave")]
+	public void Beating_HisEndBehindMeWinsAtOnce(string end)
 	{
-		if (Isolated()) return;
+		if (Isolated(end)) return;
 		Start();
 		Do("remote move 3 0");
 		DriveTo(20);
-		Do("remote dead", "wait 0.1");
+		Do(end, "wait 0.1");
 		Assert.True(gm.isFinish);
 		Assert.DoesNotContain("BeatChallenge", Output);
 		Assert.True(Ghost.instance.IsGhostDead());

@@ -106,6 +106,7 @@ public class RaceTests : RaceTest
 		Do("wait 2");
 		Touch("MoveForwardButton", true);
 		Engine.Run(2);
+		Assert.Equal(1f, GameInput.instance.ForwardBackward);
 		Assert.Equal("car_run", mc.driver.playing);
 		Assert.True(Z > 20);
 		Assert.Equal(mc.maxPitch, mc.body.audio.pitch, 2);
@@ -120,6 +121,7 @@ public class RaceTests : RaceTest
 		Assert.True(Z < z - 5);
 		Assert.Equal("car_reverse", mc.driver.playing);
 		Touch("MoveReverseButton", false);
+		Assert.Equal(0f, GameInput.instance.ForwardBackward);
 		Assert.False(dust.isPlaying);
 		Assert.Equal("car_idle", mc.driver.playing);
 		Assert.Equal(6f, mc.exhaust.GetChild(0).particleSystem.emissionRate);
@@ -242,15 +244,17 @@ public class RaceTests : RaceTest
 		int coins = gm.cash;
 		mc.body.transform.rotation = Quaternion.Euler(0, 270, 180);
 		Do("wait 0.5");
+		Assert.All(gl.finishObjects, f => Assert.Equal(0f, f.localScale.x));
 		Assert.Equal(GameManager.LoseState.Crash, gm.loseState);
 		Assert.True(gm.isDead);
 		Assert.Null(mc.driver.transform.parent);
 		Assert.False(mc.driver.GetComponentInChildren<Collider>().isTrigger);
 		Assert.Equal("Driver_Bip001", CamMarker.instance.GetCameraFollow().target.name);
 		Assert.True(gl.explosion[0].isPlaying);
-		Do("wait 5");
+		Do("wait 6.5");
 		Assert.True(gl.finishBG.gameObject.activeSelf);
 		Assert.True(gl.endVisual[0].activeSelf);
+		Assert.All(gl.finishObjects[..4], f => Assert.Equal(1f, f.localScale.x));
 		Assert.Equal("Crashed", gl.endStatus.playing);
 		Assert.Equal("Distance : " + gl.distanceText.Text, gl.distanceFin.Text);
 		Assert.Equal("+" + coins + " Coins", gl.coinFin.Text);

@@ -4,7 +4,7 @@ using UnityEngine;
 public abstract class SpriteRoot : MonoBehaviour
 {
 	public float width, height;
-	public Color color = Color.white;
+	Color color = Color.white;
 	bool hidden;
 
 	public Color Color
@@ -50,7 +50,7 @@ public class PackedSprite : SpriteRoot
 
 public class SpriteText : MonoBehaviour
 {
-	public string text = "";
+	string text = "";
 	public Color color = Color.white;
 
 	public string Text

@@ -15,8 +15,8 @@ public class UIScrollList : MonoBehaviour
 	static readonly string[] eases = { "easeOutBack", "easeOutElastic", "easeOutBounce" };
 	public float itemSpacing = 200f;
 	public Vector2 viewableArea;
-	public float scrollPosition;
-	public int selectedIndex;
+	float scrollPosition;
+	int selectedIndex;
 	float scrollFrom, scrollTo, scrollTime, elapsed;
 	string ease;
 	bool scrolling;

@@ -203,11 +203,11 @@ public static class PhotonNetwork
 			if (v.isMine)
 			{
 				PhotonStream s = new PhotonStream(true, null);
-				Engine.Call(v.observed, "OnPhotonSerializeView", s, new PhotonMessageInfo(local));
+				Engine.Call(v.observed, "OnPhotonSerializeView", s, new PhotonMessageInfo());
 				PhotonServer.localState = s.data.ToArray();
 			}
 			else if (v.owner != null && v.owner == PhotonServer.remote)
-				Engine.Call(v.observed, "OnPhotonSerializeView", new PhotonStream(false, PhotonServer.RemoteState()), new PhotonMessageInfo(v.owner));
+				Engine.Call(v.observed, "OnPhotonSerializeView", new PhotonStream(false, PhotonServer.RemoteState()), new PhotonMessageInfo());
 		}
 	}
 }

@@ -12,8 +12,8 @@ public static class PhotonServer
 	public static bool refuse;
 	public static object[] localState;
 	public static readonly List<string> log = new List<string>();
-	public static Vector3 remotePosition;
-	public static bool remoteDead;
+	static Vector3 remotePosition;
+	static bool remoteDead;
 	static Dictionary<string, int> remoteViews = new Dictionary<string, int>();
 	static int roomCount;
 

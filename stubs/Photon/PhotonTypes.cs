@@ -1,14 +1,13 @@
 // Stands in for the Photon Unity Networking (classic) data types: states, targets, players, rooms, views, streams, property tables.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 public enum PeerState { PeerCreated, Disconnected, ConnectingToMasterserver, ConnectedToMaster, Joining, Joined, Leaving }
 
 public enum ConnectionState { Disconnected, Connected }
 
-public enum PhotonTargets { All, Others, AllBuffered, OthersBuffered, AllViaServer }
+public enum PhotonTargets { All, Others, OthersBuffered, AllViaServer }
 
 public class PhotonPlayer
 {
@@ -58,12 +57,6 @@ public class TypedLobby
 
 public class PhotonMessageInfo
 {
-	public readonly PhotonPlayer sender;
-
-	public PhotonMessageInfo(PhotonPlayer sender)
-	{
-		this.sender = sender;
-	}
 }
 
 public class PhotonStream
@@ -109,7 +102,7 @@ public class PhotonView : Photon.MonoBehaviour
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
 		PhotonServer.log.Add(("rpc " + methodName + " " + string.Join(" ", parameters)).TrimEnd());
-		if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered)
+		if (target == PhotonTargets.All)
 			Run(methodName, parameters);
 		else if (target == PhotonTargets.AllViaServer)
 			PhotonNetwork.Post(() => { if (this != null) Run(methodName, parameters); });
@@ -130,11 +123,6 @@ namespace ExitGames.Client.Photon
 		{
 			get { object v; TryGetValue(key, out v); return v; }
 			set { base[key] = value; }
-		}
-
-		public override string ToString()
-		{
-			return "{" + string.Join(", ", this.Select(p => p.Key + "=" + p.Value)) + "}";
 		}
 	}
 }

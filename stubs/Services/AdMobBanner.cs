@@ -3,8 +3,8 @@ using UnityEngine;
 
 public static class AdMobBanner
 {
-	public static bool loaded;
-	public static bool shown;
+	static bool loaded;
+	static bool shown;
 
 	public static void Load()
 	{

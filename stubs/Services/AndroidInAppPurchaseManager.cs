@@ -11,7 +11,7 @@ public class GoogleProductTemplate
 
 public class BillingResult
 {
-	public int response;
+	int response;
 	public string message;
 	public string sku;
 	public bool isSuccess { get { return response == 0; } }

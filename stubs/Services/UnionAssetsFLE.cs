@@ -9,12 +9,10 @@ namespace UnionAssets.FLE
 
 	public class CEvent
 	{
-		public string name;
 		public object data;
 
-		public CEvent(string name, object data)
+		public CEvent(object data)
 		{
-			this.name = name;
 			this.data = data;
 		}
 	}
@@ -45,7 +43,7 @@ namespace UnionAssets.FLE
 				if (handler is EventHandlerFunction)
 					((EventHandlerFunction)handler)();
 				else
-					((DataEventHandlerFunction)handler)(new CEvent(eventName, data));
+					((DataEventHandlerFunction)handler)(new CEvent(data));
 			}
 		}
 

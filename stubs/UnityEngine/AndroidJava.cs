@@ -3,21 +3,16 @@ using System;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public sealed class AndroidJavaClass
 	{
 		string cls;
 
-		public AndroidJavaObject(string className, params object[] args) { cls = className; }
+		public AndroidJavaClass(string className) { cls = className; }
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			Console.WriteLine("AndroidJava: " + cls + "." + methodName + "(" + string.Join(", ", args) + ")");
 			return default(T);
 		}
-	}
-
-	public sealed class AndroidJavaClass : AndroidJavaObject
-	{
-		public AndroidJavaClass(string className) : base(className) { }
 	}
 }

@@ -1,41 +1,22 @@
-// Stands in for Unity's Animation, AnimationState and Animator: they keep which clip or state plays, nothing moves.
-using System.Collections.Generic;
-
+// Stands in for Unity's Animation and Animator: they keep which clip or state plays, nothing moves.
 namespace UnityEngine
 {
-	public sealed class AnimationState
-	{
-		public string name;
-		public float length;
-	}
-
 	public sealed class Animation : Behaviour
 	{
-		public string playing, queued;
-		List<AnimationState> clips = new List<AnimationState>();
-		float end;
-
-		// host side: a clip's length; a clip never added has length 0
-		public AnimationState AddClip(string name, float length)
-		{
-			AnimationState s = new AnimationState { name = name, length = length };
-			clips.Add(s);
-			return s;
-		}
-
-		AnimationState State(string name) => clips.Find(c => c.name == name) ?? new AnimationState { name = name };
+		public string playing;
+		string queued;
 
 		public bool Play(string animation)
 		{
 			playing = animation;
 			queued = null;
-			end = Time.time + State(animation).length;
 			return true;
 		}
 
 		public void CrossFade(string animation) { Play(animation); }
 
-		public AnimationState CrossFadeQueued(string animation)
+		// clips have no length here: a queued clip follows in the next Update
+		public void CrossFadeQueued(string animation)
 		{
 			if (playing == null)
 			{
@@ -45,12 +26,11 @@ namespace UnityEngine
 			{
 				queued = animation;
 			}
-			return State(animation);
 		}
 
 		void Update()
 		{
-			if (queued != null && Time.time >= end)
+			if (queued != null)
 			{
 				Play(queued);
 			}

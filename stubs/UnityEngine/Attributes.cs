@@ -1,4 +1,4 @@
-// Stands in for UnityEngine's script attributes (AddComponentMenu, RPC, SerializeField); they only mark code here.
+// Stands in for UnityEngine's script attributes (AddComponentMenu, RPC); they only mark code here.
 using System;
 
 namespace UnityEngine
@@ -11,11 +11,6 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class RPC : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute
 	{
 	}
 }

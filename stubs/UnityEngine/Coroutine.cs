@@ -1,16 +1,12 @@
-// Stands in for UnityEngine's YieldInstruction, Coroutine and WaitForSeconds (run by Engine).
+// Stands in for UnityEngine's Coroutine and WaitForSeconds (run by Engine).
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal bool done;
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }

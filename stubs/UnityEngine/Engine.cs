@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static bool quit;
 		public static Action<string> sceneLoaded;
-		public static int errors;
 
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Component> comps = new List<Component>();
@@ -49,6 +48,10 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// the run ends as the player's does on quitting: every scene object gets its OnDestroy
+			foreach (GameObject g in objects.ToArray())
+				if (!g.dead && !g.asset && g.tr.par is null)
+					Kill(g);
 			foreach (GameObject g in objects)
 				g.dead = true;
 			foreach (Component c in comps)
@@ -61,7 +64,7 @@ namespace UnityEngine
 			Resources.Clear();
 			time = realTime = fixedTime = 0;
 			timeScale = 1;
-			frame = building = errors = 0;
+			frame = building = 0;
 			inFixed = quit = false;
 			pendingLoad = null;
 			Application.loadedLevel = -1;
@@ -271,7 +274,6 @@ namespace UnityEngine
 
 		static void Report(Exception e)
 		{
-			errors++;
 			Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + (e.StackTrace ?? "").Split('\n')[0].TrimEnd());
 		}
 

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public enum KeyCode { Escape = 27, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public struct Touch
 	{
@@ -65,7 +65,6 @@ namespace UnityEngine
 			return 0;
 		}
 		public static Touch[] touches { get { return new Touch[0]; } }
-		public static int touchCount { get { return 0; } }
 		public static Vector3 acceleration { get { return Vector3.zero; } }
 	}
 }

@@ -5,8 +5,7 @@ namespace UnityEngine
 {
 	public sealed class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0], normals = new Vector3[0];
-		public Vector2[] uv = new Vector2[0];
+		public Vector3[] vertices = new Vector3[0];
 		List<int[]> subs = new List<int[]> { new int[0] };
 
 		public int subMeshCount
@@ -20,7 +19,6 @@ namespace UnityEngine
 			set { subs = new List<int[]> { value }; }
 		}
 		public int[] GetTriangles(int submesh) => (int[])subs[submesh].Clone();
-		public void SetTriangles(int[] triangles, int submesh) { subs[submesh] = triangles; }
 	}
 
 	public class MeshFilter : Component

@@ -23,12 +23,8 @@ namespace UnityEngine
 	public struct Bounds
 	{
 		public Vector3 center, extents;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-		public bool Contains(Vector3 p) { return Physics.Overlap(p, p, min, max, 0); }
-		public bool Intersects(Bounds b) { return Physics.Overlap(min, max, b.min, b.max, 0); }
 	}
 
 	public struct LayerMask

@@ -33,7 +33,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Deg(Mathf.Asin(sx)), Deg(ey), Deg(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Deg(float r) => Mathf.Repeat(r * Mathf.Rad2Deg, 360);

@@ -1,4 +1,4 @@
-// Stands in for Unity's rendering state: Renderer, MeshRenderer, Material, Shader, Skybox, Texture, Texture2D.
+// Stands in for Unity's rendering state: Renderer, MeshRenderer, Material, Shader, Skybox, Texture2D.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,7 +13,7 @@ namespace UnityEngine
 			get { return mats.Length > 0 ? mats[0] : null; }
 			set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
 		}
-		public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
+		public Material[] sharedMaterials { get { return mats; } }
 		public Material material { get { return materials[0]; } set { sharedMaterial = value; } }
 
 		// the first read gives this renderer its own copies, as Unity does
@@ -34,7 +34,6 @@ namespace UnityEngine
 				}
 				return mats;
 			}
-			set { mats = value; }
 		}
 	}
 
@@ -58,7 +57,6 @@ namespace UnityEngine
 			offsets = new Dictionary<string, Vector2>(m.offsets);
 		}
 
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 		public Vector2 GetTextureOffset(string property) { Vector2 v; offsets.TryGetValue(property, out v); return v; }
 		public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
 	}
@@ -83,11 +81,7 @@ namespace UnityEngine
 		public Material material;
 	}
 
-	public class Texture : Object
-	{
-	}
-
-	public sealed class Texture2D : Texture
+	public sealed class Texture2D : Object
 	{
 	}
 }

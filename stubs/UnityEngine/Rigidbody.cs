@@ -1,13 +1,13 @@
 // Stands in for UnityEngine.Rigidbody, RigidbodyConstraints and ForceMode (Physics.Simulate moves the bodies).
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2 }
 
 	[System.Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+		FreezeRotation = 112, FreezeAll = 126
 	}
 
 	public class Rigidbody : Component
@@ -48,7 +48,7 @@ namespace UnityEngine
 				return f * (Physics.step / mass);
 			if (mode == ForceMode.Impulse)
 				return f / mass;
-			return mode == ForceMode.Acceleration ? f * Physics.step : f;
+			return f;
 		}
 	}
 }

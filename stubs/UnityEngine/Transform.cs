@@ -66,24 +66,7 @@ namespace UnityEngine
 		public int childCount { get { return kids.Count; } }
 		public Transform GetChild(int index) { return kids[index]; }
 		public Transform FindChild(string name) { return Find(name); }
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				Transform hit = null;
-				foreach (Transform k in t.kids)
-					if (k.name == part)
-					{
-						hit = k;
-						break;
-					}
-				if (hit == null)
-					return null;
-				t = hit;
-			}
-			return t;
-		}
+		public Transform Find(string name) { return kids.Find(k => k.name == name); }
 		public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 
 		public void Translate(float x, float y, float z) { position = position + rotation * new Vector3(x, y, z); }
@@ -104,7 +87,6 @@ namespace UnityEngine
 			Vector3 q = Quaternion.Inverse(lr) * ((par is null ? p : par.InverseTransformPoint(p)) - lp);
 			return new Vector3(ls.x == 0 ? 0 : q.x / ls.x, ls.y == 0 ? 0 : q.y / ls.y, ls.z == 0 ? 0 : q.z / ls.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Matrix4x4 localToWorldMatrix
 		{
 			get
