@@ -99,16 +99,7 @@ public static class Vehicles
 		Build.Add<VehicleContact>(body);
 		Build.Add<MeshRenderer>(body);
 
-		// the driver: Animation, the bone the camera follows after a crash, and its ragdoll collider
-		GameObject driver = Build.Obj("driver", body.transform, new Vector3(-0.2f, r + 0.8f, 0));
-		Build.Add<Animation>(driver);
-		GameObject bone = Build.Obj("Driver_Bip001", driver.transform, new Vector3(0, 0.3f, 0));
-		Layer(bone, "Rider");
-		BoxCollider boneCol = Build.Add<BoxCollider>(bone);
-		boneCol.size = new Vector3(0.5f, 0.9f, 0.5f);
-		boneCol.isTrigger = true;
-		Build.Add<Rigidbody>(bone).isKinematic = true;
-		rag.colliders = new Collider[] { boneCol };
+		GameObject driver = Driver(body.transform, r, rag);
 		rag.vehicleRigidbodies = new Rigidbody[] { mc.body };
 
 		// the rider's crash collider sticks out above the body: upside down it touches the ground first
@@ -193,19 +184,26 @@ public static class Vehicles
 			Build.Add<SphereCollider>(wheel).radius = r;
 			Build.Add<MeshRenderer>(wheel);
 		}
-		GameObject driver = Build.Obj("driver", root.transform, new Vector3(-0.2f, r + 0.8f, 0));
+		GameObject driver = Driver(root.transform, r, rag);
+		rag.colliders[0].enabled = false;
+		rag.vehicleRigidbodies = new Rigidbody[] { rb };
+		g.driver = driver.transform;
+		g.smokePS = Build.Add<ParticleSystem>(Build.Obj("smoke", root.transform, new Vector3(-half - 0.3f, r + 0.2f, 0)));
+		return root;
+	}
+
+	// the driver: Animation, the bone the camera follows after a crash, and its ragdoll collider
+	static GameObject Driver(Transform parent, float r, RagdollReference rag)
+	{
+		GameObject driver = Build.Obj("driver", parent, new Vector3(-0.2f, r + 0.8f, 0));
 		Build.Add<Animation>(driver);
 		GameObject bone = Build.Obj("Driver_Bip001", driver.transform, new Vector3(0, 0.3f, 0));
 		Layer(bone, "Rider");
 		BoxCollider col = Build.Add<BoxCollider>(bone);
 		col.size = new Vector3(0.5f, 0.9f, 0.5f);
 		col.isTrigger = true;
-		col.enabled = false;
 		Build.Add<Rigidbody>(bone).isKinematic = true;
 		rag.colliders = new Collider[] { col };
-		rag.vehicleRigidbodies = new Rigidbody[] { rb };
-		g.driver = driver.transform;
-		g.smokePS = Build.Add<ParticleSystem>(Build.Obj("smoke", root.transform, new Vector3(-half - 0.3f, r + 0.2f, 0)));
-		return root;
+		return driver;
 	}
 }
