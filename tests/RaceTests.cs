@@ -174,8 +174,11 @@ public class RaceTests : RaceTest
 		Assert.Equal("300m", gl.bestDistanceText.Text);
 		Assert.Equal("/ 500m", gl.maxDistanceText.Text);
 		Do("wait 2");
+		Assert.Equal(0f, gl.levelCompleted.levelComplete.GetComponent<Animator>().speed);
 		DriveTo(505);
 		Assert.Equal("Level 1 Completed!", gl.levelCompleted.levelComplete.GetComponent<SpriteText>().Text);
+		Assert.Equal(1f, gl.levelCompleted.levelComplete.GetComponent<Animator>().speed);
+		Assert.Equal(0, gl.levelCompleted.levelComplete.GetComponent<Animator>().state);
 		Assert.Equal("Next Level : 1000m", gl.levelCompleted.nextLevel.GetComponent<SpriteText>().Text);
 		Assert.Equal("/ 1000m", gl.maxDistanceText.Text);
 		Assert.Equal(gl.distanceText.Text, gl.bestDistanceText.Text);
