@@ -279,6 +279,10 @@ public static class GameHost
 		{
 			b.Append("vehicle ").Append(m.gameObject.name).Append(" at ").Append(m.body.position).Append(" tank ").Append(m.fuelTank).Append('\n');
 		}
+		foreach (Ghost g in UnityEngine.Object.FindObjectsOfType(typeof(Ghost)))
+		{
+			b.Append("rival ").Append(g.gameObject.name).Append(" at ").Append(g.transform.position).Append(g.IsGhostDead() ? " dead" : "").Append('\n');
+		}
 		if (Camera.main != null)
 		{
 			b.Append("camera at ").Append(Camera.main.transform.position).Append(" angles ").Append(Camera.main.transform.eulerAngles).Append('\n');
