@@ -11,14 +11,23 @@ public class Blinking : MonoBehaviour {
 	public AudioClip sound;
 	public bool useSound;
 	private bool alternate = true;
+	private bool started;
 
 	void Start () {
+		started = true;
 		if(playOnAwake){
 			InvokeRepeating("Blink",delay,blinkRate);
 		}
 		
 		if(useSound){
 			this.transform.audio.clip = sound;
+		}
+	}
+
+	// Shown again after its first Start, it blinks again from the start.
+	void OnEnable () {
+		if(started && playOnAwake){
+			Reset();
 		}
 	}
 

@@ -1015,7 +1015,7 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     void FinishDelay()
     {
-        if (!isLose)
+        if (saveGhost)
         {
             PlayerPrefs.SetInt("VehicleGhost" + levelIdx, mc.carIdx);
         }

@@ -270,6 +270,7 @@ public class GarageManager : MonoBehaviour {
                         Database.racemode = RaceMode.Multiplayer;
                         PlayerPrefs.SetInt("Car", selectedCar);
                         PlayerPrefs.SetInt("Level", selectedLevel);
+                        PlayerPrefs.SetInt("Cash", cash);
                         PhotonNetwork.JoinOrCreateRoom(roomName, ro, TypedLobby.Default);
                         clickFx.Play();
                     }
@@ -924,7 +925,7 @@ public class GarageManager : MonoBehaviour {
             // Cost grows 1.4x per level from the car's base price, then is floored to a multiple
             // of 20. Example: base 1000 at level 2 gives 1000 * 1.96 = 1960, and 1960 % 20 = 0, so
             // the price is 1960. At level 3 it is 2744, minus 4, giving 2740.
-            int priceInt = (int)((float)basePrice * Mathf.Pow(1.4f, (float)level));
+            int priceInt = (int)((decimal)basePrice * (decimal)System.Math.Pow(1.4, level));
             int mod = priceInt % 20;
             priceInt -= mod;
             return priceInt;

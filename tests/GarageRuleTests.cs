@@ -8,6 +8,7 @@ public class GarageRuleTests : T1Test
 {
 	// base price x 1.4 per level, floored to 20; fuel from 60% of the base; MAX at 15
 	[Theory]
+	[InlineData(4, "Engine", 2, "1960")]
 	[InlineData(4, "Wheel", 3, "2740")]
 	[InlineData(4, "Gas", 2, "1160")]
 	[InlineData(7, "Engine", 15, "MAX!")]

@@ -4,17 +4,13 @@ using Xunit;
 
 public class OnlineTests : RaceTest
 {
-	// From the garage: 1000 coins, online, then the quick race (or, with a room name, the private room).
-	void Lobby(string room = null)
+	// From the garage: 1000 coins, online, then the quick race.
+	void Lobby()
 	{
 		Boot("Garage");
 		PlayerPrefs.SetInt("Cash", 1000);
 		Engine.LoadLevel("Garage");
-		Do("wait 1", "tap Next", "wait 1", "tap Next", "wait 1", "tap Next", "wait 1", "tap Connect", "wait 1");
-		if (room == null)
-			Do("tap ModeMultiplayer", "wait 1");
-		else
-			Do("remote room World1 " + room, "tap ModePvp", "wait 0.1", "type " + room, "tap Create/Join", "wait 1");
+		Do("wait 1", "tap Next", "wait 1", "tap Next", "wait 1", "tap Next", "wait 1", "tap Connect", "wait 1", "tap ModeMultiplayer", "wait 1");
 	}
 
 	// The quick race, where this player opened the room: the other one joins, sends his vehicle and is ready.
@@ -56,12 +52,14 @@ public class OnlineTests : RaceTest
 		Assert.True(gm.cash >= 300);
 	}
 
+	// from a fresh save, where the garage's coins are not saved yet: they go into the race less the fee
 	[Fact]
 	public void Online_APrivateRoomShowsItsName()
 	{
 		if (Isolated()) return;
-		Lobby("duel");
-		Do("wait 3");
+		Boot("Garage");
+		Do("tap Next", "tap Next", "tap Next", "tap Connect", "wait 1", "remote room World1 duel", "tap ModePvp", "type duel", "tap Create/Join", "wait 4");
+		Assert.Equal(88888888 - 100, gm.balance);
 		Assert.Equal("World1", Application.loadedLevelName);
 		Assert.Contains("rpc ClientReady", PhotonServer.log);
 		Assert.Contains("RoomName: duel", Look());

@@ -117,6 +117,16 @@ public class RaceRuleTests : RaceTest
 		Assert.True(gl.fuelLow.gameObject.activeSelf);
 		Assert.True(gl.fuelLow.audio.isPlaying);
 		Assert.Equal(0.75f, gl.gasBarRed.Color.a, 2);
+		// filled, then low again: the warning blinks again
+		Do("wait 1");
+		gm.gas = gm.maxGas;
+		Engine.Frame();
+		Assert.False(gl.fuelLow.gameObject.activeSelf);
+		gm.gas = gm.maxGas / 5;
+		Engine.Frame();
+		int blinks = Output.Split("Blink : FuelLow").Length;
+		Do("wait 2");
+		Assert.InRange(Output.Split("Blink : FuelLow").Length - blinks, 3, 5);
 		gm.gas = 0.15f;
 		Engine.Frame();
 		Assert.False(gm.isDead);
@@ -201,6 +211,11 @@ public class RaceRuleTests : RaceTest
 		Assert.Equal(GameManager.LoseState.Fuel, gm.loseState);
 		Assert.False(File.Exists(GhostFile(0)));
 		Assert.Equal(400, Pref("Distance0"));
+		// no saved run, no vehicle for one: Ghost mode is a solo race
+		Assert.Equal(-99, Pref("VehicleGhost0"));
+		Race(RaceMode.Ghost);
+		Do("wait 2");
+		Assert.Equal(Vector3.zero, Ghost.instance.transform.localScale);
 	}
 
 	[Fact]
