@@ -208,10 +208,12 @@ public static class GameHost
 	static bool Visible(Component c)
 	{
 		Renderer r = c.GetComponent<Renderer>();
-		if (r != null && !r.enabled || !Cameras().Exists(k => OnScreen(k.WorldToScreenPoint(c.transform.position))))
-		{
-			return false;
-		}
+		return (r == null || r.enabled) && Cameras().Exists(k => OnScreen(k.WorldToScreenPoint(c.transform.position))) && Scaled(c);
+	}
+
+	// no zero scale on it or its parents
+	static bool Scaled(Component c)
+	{
 		for (Transform t = c.transform; t != null; t = t.parent)
 		{
 			if (t.localScale.x == 0f || t.localScale.y == 0f)
@@ -281,6 +283,10 @@ public static class GameHost
 		}
 		foreach (Ghost g in UnityEngine.Object.FindObjectsOfType(typeof(Ghost)))
 		{
+			if (!Scaled(g))
+			{
+				continue;
+			}
 			b.Append("rival ").Append(g.gameObject.name).Append(" at ").Append(g.transform.position).Append(g.IsGhostDead() ? " dead" : "").Append('\n');
 		}
 		if (Camera.main != null)

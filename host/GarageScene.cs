@@ -30,8 +30,9 @@ public static class GarageScene
 		// showroom: floor, the camera pivot and the main camera looking at the origin
 		Build.Box("ShowroomFloor", null, new Vector3(0, -0.5f, 0), new Vector3(20, 1, 20));
 		Transform pivot = Build.Obj("CameraPivot", null, new Vector3(0, 0.6f, 0)).transform;
-		Camera cam = Build.Cam("ShowroomCamera", pivot, new Vector3(0, 1.2f, -6), 0);
-		cam.transform.localEulerAngles = new Vector3(10, 0, 0);
+		// the camera in front of the model, turned back to it: the pivot's pitch band (-90 to 8) then keeps it above the floor
+		Camera cam = Build.Cam("ShowroomCamera", pivot, new Vector3(0, 1.2f, 6), 0);
+		cam.transform.localEulerAngles = new Vector3(10, 180, 0);
 		cam.gameObject.tag = "MainCamera";
 		gm.cameraPivot = pivot;
 		gm.GUICamera = uiCam;
@@ -138,7 +139,7 @@ public static class GarageScene
 		gm.watchBt = Build.Button("WatchOffer", ui, new Vector3(-440, 320, 0), gm, "WatchOffer").gameObject;
 
 		// credits, with the reset and the page link
-		gm.credits = Build.Obj("CreditsPanel", ui, new Vector3(0, 0, -60));
+		gm.credits = Modal(Build.Obj("CreditsPanel", ui, new Vector3(0, 0, -60)));
 		Build.Text("CreditsText", gm.credits.transform, new Vector3(0, 150, 0), "Made by a small team. Thanks for playing!");
 		Build.Button("CloseCredits", gm.credits.transform, new Vector3(0, -200, 0), gm, "CloseCredits");
 		Build.Button("ResetData", gm.credits.transform, new Vector3(-250, -50, 0), gm, "ResetData");
@@ -153,7 +154,7 @@ public static class GarageScene
 		fb.body.Text = "Get more coins in the shop or watch an ad.";
 
 		// the shop: two social rewards, the ad reward and four coin packs
-		gm.buyCashBox = Build.Obj("ShopBox", ui, new Vector3(0, 0, -70));
+		gm.buyCashBox = Modal(Build.Obj("ShopBox", ui, new Vector3(0, 0, -70)));
 		string[] free = { "LikeFacebook", "FollowTwitter", "WatchAds" };
 		for (int i = 0; i < 3; i++)
 		{
@@ -178,7 +179,7 @@ public static class GarageScene
 	// a DialogueBox with title, body, an OK button (its method set by DialogueBox or given here), a No button and an optional ad button
 	static GameObject Dialog(string name, Transform ui, GarageManager gm, string ok, string okMethod, string no, string noMethod, string ad)
 	{
-		GameObject go = Build.Obj(name, ui, new Vector3(0, 0, -50));
+		GameObject go = Modal(Build.Obj(name, ui, new Vector3(0, 0, -50)));
 		DialogueBox d = Build.Add<DialogueBox>(go);
 		d.title = Build.Text(name + "Title", go.transform, new Vector3(0, 160, 0), "");
 		d.body = Build.Text(name + "Body", go.transform, new Vector3(0, 60, 0), "");
@@ -189,5 +190,12 @@ public static class GarageScene
 			d.watchAdsBt = Build.Button(ad, go.transform, new Vector3(0, -100, 0), gm, "WatchOffer").gameObject;
 		}
 		return go;
+	}
+
+	// a modal box: a backdrop over the whole screen, in front of the garage's controls and behind the box's own buttons
+	static GameObject Modal(GameObject box)
+	{
+		Build.Box(box.name + "Backdrop", box.transform, new Vector3(0, 0, 5), new Vector3(4000, 4000, 1));
+		return box;
 	}
 }

@@ -6,7 +6,9 @@ public static class SplashScenes
 	public static void Logo()
 	{
 		Splash(true, "Logo");
-		GameObject root = Build.Obj("TimeOutRoot", null, Vector3.zero);
+		// kept across loads, apart from every scene, with its own camera so the overlay shows in each
+		GameObject root = Build.Obj("TimeOutRoot", null, new Vector3(0, 20000, 0));
+		Build.Cam("TimeOutCamera", root.transform, new Vector3(0, 0, -10), 5);
 		TimeOut t = Build.Add<TimeOut>(Build.Obj("TimeOut", root.transform, Vector3.zero));
 		t.timeOut = Build.Text("TimeOutText", root.transform, Vector3.zero, "This test build has timed out").gameObject;
 		t.timeOut.SetActive(false);
