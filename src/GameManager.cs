@@ -1015,13 +1015,10 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     void FinishDelay()
     {
-        if (saveGhost)
-        {
-            PlayerPrefs.SetInt("VehicleGhost" + levelIdx, mc.carIdx);
-        }
         PlayerPrefs.SetInt("isReturned", 1);
         if (saveGhost)
         {
+            PlayerPrefs.SetInt("VehicleGhost" + levelIdx, mc.carIdx);
             Ghost.instance.SaveData();
         }
 
