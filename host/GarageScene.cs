@@ -179,7 +179,7 @@ public static class GarageScene
 	// a DialogueBox with title, body, an OK button (its method set by DialogueBox or given here), a No button and an optional ad button
 	static GameObject Dialog(string name, Transform ui, GarageManager gm, string ok, string okMethod, string no, string noMethod, string ad)
 	{
-		GameObject go = Modal(Build.Obj(name, ui, new Vector3(0, 0, -50)));
+		GameObject go = Modal(Build.Obj(name, ui, new Vector3(0, 0, -80)));
 		DialogueBox d = Build.Add<DialogueBox>(go);
 		d.title = Build.Text(name + "Title", go.transform, new Vector3(0, 160, 0), "");
 		d.body = Build.Text(name + "Body", go.transform, new Vector3(0, 60, 0), "");

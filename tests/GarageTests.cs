@@ -184,6 +184,12 @@ public class GarageTests : T1Test
 		Do("tap WatchAds");
 		Assert.Equal(88891388, Pref("Cash"));
 		Assert.Contains("DialogBoxTitle: Congratulation", Look());
+		// the dialog lies in front of the shop: OK closes it, then the top bar's ad pays too
+		Do("tap OK");
+		Assert.DoesNotContain("DialogBoxTitle", Look());
+		Assert.Contains(" CloseShop", Buttons());
+		Do("tap CloseShop", "tap WatchOffer");
+		Assert.Equal(88891888, Pref("Cash"));
 		// the social rewards stay taken in the next run
 		Boot("Garage");
 		Do("tap Shop");
