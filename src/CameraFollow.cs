@@ -44,7 +44,7 @@ public class CameraFollow : MonoBehaviour
 		float targetY = transform.position.y;;
 
 		if ( CheckXMargin ( ) )
-			targetX = Mathf.Lerp ( transform.position.z, target.position.z, 0.5f );
+			targetX = Mathf.Lerp ( transform.position.z, target.position.z, xSmooth * Time.deltaTime );
 
 		if ( CheckYMargin ( ) )
 			targetY = Mathf.Lerp ( transform.position.y, target.position.y, ySmooth * Time.deltaTime );

@@ -208,6 +208,7 @@ public class GarageManager : MonoBehaviour {
 
         // Font sizes follow the screen height, so the room dialog scales with the device. A
         // 720-pixel-tall screen gives a text field font of 36.
+        if (skin != null) { GUI.skin = skin; }
         GUI.skin.textField.fontSize = Screen.height / 20;
         GUI.skin.label.fontSize = Screen.height / 34;
         GUI.skin.button.fontSize = Screen.height / 34;
@@ -215,7 +216,6 @@ public class GarageManager : MonoBehaviour {
         
         if (isCustomizeRoom)
         {
-            if (skin != null) { GUI.skin = skin; }
 
             // The box is centred on the screen using half the screen size, taken in Start. The
             // visible box takes 60% of that height.
@@ -320,7 +320,7 @@ public class GarageManager : MonoBehaviour {
 		shaderGelap = Shader.Find("Sprites/Diffuse");
         // The saved keys "Cash", "Car", "Level", "Unlocked"+i and "LevelUnlocked"+i, together with
         // the per-vehicle upgrade keys, are the whole saved state that this screen reads.
-        cash = PlayerPrefs.GetInt("Cash", 88888888);
+        cash = PlayerPrefs.GetInt("Cash", 0);
         cashText.Text = cash.ToString();
         selectedCar = PlayerPrefs.GetInt("Car", 0);
         selectedLevel = PlayerPrefs.GetInt("Level", 0);

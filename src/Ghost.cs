@@ -249,7 +249,7 @@ public class Ghost : MonoBehaviour {
 			
 			float rotWheelZ = Mathf.Lerp(loadedGhostingData.wheelRotZ[index],loadedGhostingData.wheelRotZ[index+1],lerp);
 			rearWheel.eulerAngles = new Vector3(rearWheel.eulerAngles.x,rearWheel.eulerAngles.y,rotWheelZ);
-			frontWheel.eulerAngles = new Vector3(rearWheel.eulerAngles.x,rearWheel.eulerAngles.y,rotWheelZ);
+			frontWheel.eulerAngles = new Vector3(frontWheel.eulerAngles.x,frontWheel.eulerAngles.y,rotWheelZ);
 		}
 			
 	}

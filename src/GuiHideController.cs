@@ -155,10 +155,11 @@ public class GuiHideController : MonoBehaviour
 					isHidden = value;
 					
 					// Instant hides never set the moving flag, so Update never reaches InvokeAfter
-					// for them and their callbacks do not fire.
+					// for them; their callbacks are invoked here instead.
 					if( hideType != eHideType.INSTANT ) isMovingToHide = true;
 					
 					isWaitingToInvokeMethod = true;
+					if( hideType == eHideType.INSTANT ) InvokeAfter();
 					
 					// Reset so the timeout in Update counts from this request.
 					hidingTime = 0.0f;							
@@ -259,9 +260,8 @@ public class GuiHideController : MonoBehaviour
 	/// </summary>
 	void OnDestroy()
 	{
-		// Clears every registered controller, not only this one, so destroying one controller
-		// stops lookups for all others.
-		hideGuiDict.Clear();
+		// Removes only this controller, so the others stay reachable by name.
+		hideGuiDict.Remove( this.gameObject.name );
 	}
 	
 	/// <summary>

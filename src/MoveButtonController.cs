@@ -81,8 +81,8 @@ public class MoveButtonController : MonoBehaviour , IToggledGui{
 					mc.BrakeDust(true);
 				}
 				
-				// Stays set until reversing begins; while true the brake sound is not faded in
-				// Update.
+				// Stays set until release or until reversing begins; while true the brake sound is
+				// not faded in Update.
 				isBrake = true;
 				
 			}
@@ -91,6 +91,7 @@ public class MoveButtonController : MonoBehaviour , IToggledGui{
 				Debug.Log("STOP MUNDUR");
 				driverAnim.CrossFade(idle);
 				isBackward = false;
+				isBrake = false;
 				mc.BrakeDust(false);
 				// Returning here skips the reverse-animation check on release.
 				return;
@@ -134,10 +135,12 @@ public class MoveButtonController : MonoBehaviour , IToggledGui{
             if( GameInput.instance.ForwardBackward > 0.0f )
             {
                 moveForwardButton.SetControlState( UIButton.CONTROL_STATE.ACTIVE );
+                moveReverseButton.SetControlState( UIButton.CONTROL_STATE.NORMAL );
             }
             else if( GameInput.instance.ForwardBackward < 0.0f )
             {
                 moveReverseButton.SetControlState( UIButton.CONTROL_STATE.ACTIVE );
+                moveForwardButton.SetControlState( UIButton.CONTROL_STATE.NORMAL );
             }
             else
             {

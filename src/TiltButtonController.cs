@@ -52,10 +52,12 @@ public class TiltButtonController : MonoBehaviour , IToggledGui{
             if( GameInput.instance.RightLeft > 0.0f )
             {
                 tiltFrontButton.SetControlState( UIButton.CONTROL_STATE.ACTIVE );
+                tiltBackButton.SetControlState( UIButton.CONTROL_STATE.NORMAL );
             }
             else if( GameInput.instance.RightLeft < 0.0f )
             {
                 tiltBackButton.SetControlState( UIButton.CONTROL_STATE.ACTIVE );
+                tiltFrontButton.SetControlState( UIButton.CONTROL_STATE.NORMAL );
             }
             else
             {

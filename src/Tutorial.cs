@@ -157,7 +157,7 @@ public class Tutorial : MonoBehaviour {
 			iTween.Stop(throttleBt);
 			iTween.ScaleTo(throttleBt, iTween.Hash("x",1,"y",1f,"time",0.2f));
 
-			if(phase == TutorialPhase.Start)
+			if(phase == TutorialPhase.Throttle)
 			{
 				tutsText.Text = "Jump over the ramp in front";
 				AnimateText();

@@ -109,7 +109,7 @@ public class UpgradeManager : MonoBehaviour {
 			maxTorque = 600;
 			
 			minVelocity = 50;
-			maxVelocity = 47;
+			maxVelocity = 74;
 			
 		}
 		else if(carIndex == 4)

@@ -103,7 +103,7 @@ public class GarageRuleTests : T1Test
 	[Theory]
 	[InlineData(0, 5, 15, 3, 15, 6, 185f, 68.333f, 50f, -50f, 8f, 12f, 228f)]
 	[InlineData(2, 0, 15, 0, 0, 15, 250f, 40f, 35f, 35f, 0f, 2f, 300f)]
-	[InlineData(3, 15, 6, 15, 5, 0, 600f, 47f, 24f, -24f, 2.667f, 5.333f, 180f)]
+	[InlineData(3, 15, 6, 15, 5, 0, 600f, 74f, 24f, -24f, 2.667f, 5.333f, 180f)]
 	[InlineData(6, 15, 9, 1, 0, 3, 220f, 105f, 0f, 0f, 0f, 2f, 204f)]
 	[InlineData(7, 2, 3, 0, 0, 0, 233.333f, 67.133f, 6.4f, -6.4f, 0f, 2f, 180f)]
 	public void UpgradeManager_ValuesPerVehicle(int car, int e, int s, int w, int d, int g,

@@ -175,21 +175,21 @@ public class GarageTests : T1Test
 		if (Isolated()) return;
 		Boot("Garage");
 		Do("tap Shop", "tap LikeFacebook");
-		Assert.Equal(88889888, Pref("Cash"));
+		Assert.Equal(1000, Pref("Cash"));
 		Assert.Equal(1, Pref("LikedFacebook"));
 		Assert.Contains("OpenURL: https://www.facebook.com/ExampleGamePage", Output);
 		Do("tap LikeFacebook", "tap FollowTwitter");
-		Assert.Equal(88890888, Pref("Cash"));
+		Assert.Equal(2000, Pref("Cash"));
 		Assert.Equal(1, Pref("FollowedTwitter"));
 		Do("tap WatchAds");
-		Assert.Equal(88891388, Pref("Cash"));
+		Assert.Equal(2500, Pref("Cash"));
 		Assert.Contains("DialogBoxTitle: Congratulation", Look());
 		// the dialog lies in front of the shop: OK closes it, then the top bar's ad pays too
 		Do("tap OK");
 		Assert.DoesNotContain("DialogBoxTitle", Look());
 		Assert.Contains(" CloseShop", Buttons());
 		Do("tap CloseShop", "tap WatchOffer");
-		Assert.Equal(88891888, Pref("Cash"));
+		Assert.Equal(3000, Pref("Cash"));
 		// the social rewards stay taken in the next run
 		Boot("Garage");
 		Do("tap Shop");
@@ -210,23 +210,23 @@ public class GarageTests : T1Test
 		Assert.Contains("Coins500000.Price500000: $19.99", Look());
 		Do("tap Coins10000");
 		Assert.Contains("pop-up: Purchase Failed: Payment not made", Look());
-		Assert.Contains("Cash: 88888888", Look());
+		Assert.Contains("Cash: 0", Look());
 		Assert.DoesNotContain("Price10000", Look());
 		AndroidInAppPurchaseManager.AnswerPaidForTest(true);
 		Do("tap Shop", "tap Coins60000");
-		Assert.Equal(88948888, Pref("Cash"));
+		Assert.Equal(60000, Pref("Cash"));
 		Assert.Equal(1, Pref("AdRemoved"));
 		Assert.True(Database.adRemoved);
 		// the iOS store
 		PaymentManager.init();
 		PaymentManager.buyItem(PaymentManager.CASH_10000);
 		Assert.Contains("Pop-up: Check Your Internet: Purchase Failed!", Output);
-		Assert.Equal(88948888, Pref("Cash"));
+		Assert.Equal(60000, Pref("Cash"));
 		IOSInAppPurchaseManager.AnswerPaidForTest(true);
 		PlayerPrefs.SetInt("AdRemoved", 0);
 		Database.adRemoved = false;
 		PaymentManager.buyItem(PaymentManager.CASH_150000);
-		Assert.Equal(89098888, Pref("Cash"));
+		Assert.Equal(210000, Pref("Cash"));
 		Assert.Equal(1, Pref("AdRemoved"));
 		Assert.True(Database.adRemoved);
 	}
@@ -235,7 +235,7 @@ public class GarageTests : T1Test
 	public void Job11_OnlineLobby()
 	{
 		if (Isolated()) return;
-		Save("isReturned", 1);
+		Save("isReturned", 1, "Cash", 1000);
 		Boot("Garage");
 		Do("tap Connect", "wait 0.2");
 		Assert.Contains("NetworkStatus: Online", Look());
@@ -248,7 +248,7 @@ public class GarageTests : T1Test
 		Do("tap ModeMultiplayer", "wait 0.3");
 		Assert.StartsWith("== World1", Look());
 		Assert.Equal(PhotonServer.RemoteRoom.name, PhotonNetwork.room.name);
-		Assert.Equal("88888788", cash.Text);
+		Assert.Equal("900", cash.Text);
 		// joined as the client, its own ClientReady starts the race
 		Assert.Contains("rpc ClientReady", PhotonServer.log);
 		Assert.Contains("OnInitGameCompleted", Output);

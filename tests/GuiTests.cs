@@ -161,6 +161,8 @@ public class GuiTests : T1Test
 		Near(5592.667f, 435f, h.transform.position);
 		Assert.True(h.Hide);
 		Assert.Contains("CreditsText", Look());
+		// destroying another controller keeps this one reachable by name
+		Object.DestroyImmediate(Obj("PanelCoin").GetComponent<GuiHideController>());
 		GuiHideController.HideGui("Probe", false);
 		Do("wait 1.2");
 		Near(5592.667f, 354f, h.transform.position);
@@ -183,6 +185,11 @@ public class GuiTests : T1Test
 		Near(5592.667f, 354f, h.transform.position);
 		Do("wait 1.2");
 		Assert.DoesNotContain("CreditsText", Look());
+		// an instant hide calls back at once
+		h.Hide = true;
+		Do("wait 0.02");
+		Assert.Contains("CreditsText", Look());
+		h.Hide = false;
 		GuiHideController.HideImmediately("Probe", true);
 		Assert.True(h.Hide);
 		Near(CX + HW + 101, 354f, h.transform.position);

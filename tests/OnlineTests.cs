@@ -52,14 +52,16 @@ public class OnlineTests : RaceTest
 		Assert.True(gm.cash >= 300);
 	}
 
-	// from a fresh save, where the garage's coins are not saved yet: they go into the race less the fee
+	// the saved coins go into the race less the fee
 	[Fact]
 	public void Online_APrivateRoomShowsItsName()
 	{
 		if (Isolated()) return;
 		Boot("Garage");
+		PlayerPrefs.SetInt("Cash", 500);
+		Engine.LoadLevel("Garage");
 		Do("tap Next", "tap Next", "tap Next", "tap Connect", "wait 1", "remote room World1 duel", "tap ModePvp", "type duel", "tap Create/Join", "wait 4");
-		Assert.Equal(88888888 - 100, gm.balance);
+		Assert.Equal(400, gm.balance);
 		Assert.Equal("World1", Application.loadedLevelName);
 		Assert.Contains("rpc ClientReady", PhotonServer.log);
 		Assert.Contains("RoomName: duel", Look());
