@@ -52,5 +52,3 @@ public static class Database {
 		AdMobBanner.Destroy();
 	}
 }
-
-namespace TypeExtensions {}

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using TypeExtensions;
-
 /// <summary>
 /// Scene-wide race controller. One instance per scene; other scripts reach it through the static
 /// instance accessor, which can find and wake the object before its own Awake has run.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Facebook.MiniJSON;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public class GameNetworkManager : MonoBehaviour 
