@@ -253,8 +253,7 @@ public class GameManager : MonoBehaviour {
         toggleVibrate.SetValueChangedDelegate(ToggleDelegate);
         toggleSound.SetValueChangedDelegate(ToggleDelegate);
 
-        Transform[] t = GUIList.finishObjects;
-        foreach (Transform g in t)
+        foreach (Transform g in GUIList.finishObjects)
             g.localScale = Vector3.zero;
 
         foreach (GameObject g in GUIList.endVisual)
@@ -272,7 +271,7 @@ public class GameManager : MonoBehaviour {
         // call to Start would clone the clone.
         modulBuffer = Instantiate(modulBuffer, Vector3.zero, Quaternion.identity) as GameObject;
 
-        idxCar = (int)PlayerPrefs.GetInt("Car", 0);
+        idxCar = PlayerPrefs.GetInt("Car", 0);
         // The tutorial always uses car 0, whatever car is saved.
         if (Application.loadedLevelName == "Tutorial")
         {
@@ -766,8 +765,7 @@ public class GameManager : MonoBehaviour {
         {
             // Only the first transform tagged "Gas" on the old piece is removed from the fuel
             // list; this assumes one can per piece.
-            Transform[] ta = activeModul[0].GetComponentsInChildren<Transform>();
-            foreach (Transform t1 in ta)
+            foreach (Transform t1 in activeModul[0].GetComponentsInChildren<Transform>())
                 if (t1.tag == "Gas")
                 {
                     availableFuel.Remove(t1);
@@ -920,7 +918,7 @@ public class GameManager : MonoBehaviour {
 
         long playTime = (long)((Time.time - startTime) * 1000f);
         Debug.Log("PlayTime : " + playTime);
-        AndroidGoogleAnalytics.instance.SendTiming("Gameplay", (long)playTime, "PlayingTime");
+        AndroidGoogleAnalytics.instance.SendTiming("Gameplay", playTime, "PlayingTime");
         Database.notAdPlace = false;
         Database.ShowAds();
         // stop ghost recording;
@@ -1003,7 +1001,7 @@ public class GameManager : MonoBehaviour {
 
     public void ShareReward(int val)
     {
-        int total = (int)PlayerPrefs.GetInt("Cash");
+        int total = PlayerPrefs.GetInt("Cash");
         PlayerPrefs.SetInt("Cash", val + total);
     }
 
@@ -1086,10 +1084,9 @@ public class GameManager : MonoBehaviour {
 
         PlayerPrefs.SetInt("Cash", cash + balance);
 
-        Transform[] t = GUIList.finishObjects;
         float delay = .4f;
         int idx = 0;
-        foreach (Transform g in t)
+        foreach (Transform g in GUIList.finishObjects)
         {
             // The fifth item is the reward line and is only animated when a reward is shown
             // (multiplayer). Items after it are skipped too.

@@ -181,9 +181,6 @@ public class GarageManager : MonoBehaviour {
 
     private int tempUpgradeIdx;
 
-    static Dictionary<string, int> tb;
-    static Dictionary<string, int> tc;
-
     // INIT
 	void Awake() 
 	{
@@ -883,8 +880,6 @@ public class GarageManager : MonoBehaviour {
 
     private void UpdateUpgrade()
     {
-        Motorcycle_Controller mo = currentCar.GetComponent<Motorcycle_Controller>();
-
         for (int i = 0; i < 5; i++)
         {
             // Bars fill in steps of 1/15, so level 15 gives a full bar. 15 is also the cap that

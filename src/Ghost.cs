@@ -119,7 +119,6 @@ public class Ghost : MonoBehaviour {
 	
 	void ActivateRagdoll()
 	{
-		Transform ragdoll = driver.FindChild("Driver_Bip001");
 		driver.animation.enabled = false;
 		driver.transform.parent = null;
 		transform.GetComponent<RagdollReference>().ActivateRagdoll();

@@ -37,7 +37,7 @@ public class Motorcycle_Controller : MonoBehaviour
 	{
 		upgradesLevel = new int[5];
 		maxDriveVelocitySquared = maxDriveWheelVelocity * maxDriveWheelVelocity;
-		driver = (Animation)body.transform.FindChild("driver").GetComponent<Animation>();
+		driver = body.transform.FindChild("driver").GetComponent<Animation>();
 	}
 	
 	private RaycastHit hit;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class PaymentManager  {
 
@@ -93,7 +92,5 @@ public class PaymentManager  {
         IsInited = true;
 
     }
-
-    static Dictionary<string, int> tk;
 
 }

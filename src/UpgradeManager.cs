@@ -283,7 +283,7 @@ public class UpgradeManager : MonoBehaviour {
 
 	private void ParseWheelDrive(int level)
 	{
-		float interval = (float)level/15f;
+		float interval = level/15f;
 
 		car.frontWheel.GetComponent<SphereCollider>().material = physicMaterials[16];
 
@@ -296,7 +296,7 @@ public class UpgradeManager : MonoBehaviour {
 	private void ParseGas(int level)
 	{
 		Debug.Log("Parse Gas : "+level);
-		float interval = (float)level/15f;
+		float interval = level/15f;
 
 		// The tank holds 180 at level 0 and 300 at level 15. Level 6 gives 228.
 		float tankyMini = 180f + (120f*interval);
