@@ -105,7 +105,7 @@ public class GameManager : MonoBehaviour {
     private Transform               ghostTransform;
     private Animation               ghostDriver;
     private int                     ghostType;
-    private float                   ghostDistance = 3.4028234663852886e+38f;
+    private float                   ghostDistance = float.MaxValue;
     
     private int                idxCar                       = 0;
 	

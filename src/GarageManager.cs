@@ -1107,25 +1107,25 @@ public class GarageManager : MonoBehaviour {
         if (obj == buyCashBt[3])    // Cash A
         {
             Debug.Log("Cash A : 10.000");
-            AndroidPaymentManager.purchase("com.sylanor.miniracingadventures.10000coins");
+            AndroidPaymentManager.purchase(PaymentManager.CASH_10000);
             addCash = 3;
         }
         else if(obj == buyCashBt[4])    // Cash B
         {
             Debug.Log("Cash B : 60.000");
-            AndroidPaymentManager.purchase("com.sylanor.miniracingadventures.60000coins");
+            AndroidPaymentManager.purchase(PaymentManager.CASH_60000);
             addCash = 4;
         }
         else if (obj == buyCashBt[5])    // Cash C
         {
             Debug.Log("Cash C : 150.000");
-            AndroidPaymentManager.purchase("com.sylanor.miniracingadventures.150000coins");
+            AndroidPaymentManager.purchase(PaymentManager.CASH_150000);
             addCash = 5;
         }
         else if (obj == buyCashBt[6])    // Cash D
         {
             Debug.Log("Cash D : 500.000");
-            AndroidPaymentManager.purchase("com.sylanor.miniracingadventures.500000coins");
+            AndroidPaymentManager.purchase(PaymentManager.CASH_500000);
             addCash = 6;
         }
         
@@ -1717,16 +1717,16 @@ public class GarageManager : MonoBehaviour {
         // including setting the ad-removal flag and saving cash.
         switch (identifier)
         {
-            case "com.sylanor.miniracingadventures.10000coins":
+            case PaymentManager.CASH_10000:
                 cash += 10000;
                 break;
-            case "com.sylanor.miniracingadventures.60000coins":
+            case PaymentManager.CASH_60000:
                 cash += 60000;
                 break;
-            case "com.sylanor.miniracingadventures.150000coins":
+            case PaymentManager.CASH_150000:
                 cash += 150000;
                 break;
-            case "com.sylanor.miniracingadventures.500000coins":
+            case PaymentManager.CASH_500000:
                 cash += 500000;
                 break;
         }
@@ -1754,16 +1754,16 @@ public class GarageManager : MonoBehaviour {
 
             switch (sku.sku)
             { 
-                case "com.sylanor.miniracingadventures.10000coins":
+                case PaymentManager.CASH_10000:
                     localizedPrice[0].Text = sku.price;
                     break;
-                case "com.sylanor.miniracingadventures.60000coins":
+                case PaymentManager.CASH_60000:
                     localizedPrice[1].Text = sku.price;
                     break;
-                case "com.sylanor.miniracingadventures.150000coins":
+                case PaymentManager.CASH_150000:
                     localizedPrice[2].Text = sku.price;
                     break;
-                case "com.sylanor.miniracingadventures.500000coins":
+                case PaymentManager.CASH_500000:
                     localizedPrice[3].Text = sku.price;
                     break;
             }
