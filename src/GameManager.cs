@@ -1236,11 +1236,11 @@ public class GameManager : MonoBehaviour {
         GUIList.loadingScreen.SetActive(true);
     }
 
-    void Tease(Animation anim, int vehicleType, bool isPLayer)
+    void Tease(Animation anim, int vehicleType, bool isPlayer)
     {
         if (vehicleType == 5 || vehicleType == 6)
         {
-            if (isPLayer)
+            if (isPlayer)
                 anim.Play("bike_teasing_player");
             else
                 anim.Play("bike_teasing_enemy");
@@ -1248,7 +1248,7 @@ public class GameManager : MonoBehaviour {
         }
         else
         {
-            if (isPLayer)
+            if (isPlayer)
                 anim.Play("car_teasing_player");
             else
                 anim.Play("car_teasing_enemy");
@@ -1256,7 +1256,7 @@ public class GameManager : MonoBehaviour {
 
         }
 
-        if (isPLayer)
+        if (isPlayer)
             PlayFX("mockPlayer");
         else
             PlayFX("mockEnemy");
@@ -1424,8 +1424,8 @@ public class GameManager : MonoBehaviour {
                 }
             }
             // A new piece is spawned once the car is 20 units past the last piece's origin.
-            float tes = playerCar.position.z - activeModul[activeModul.Count - 1].transform.position.z;
-            if (tes >= 20)
+            float pastLastModul = playerCar.position.z - activeModul[activeModul.Count - 1].transform.position.z;
+            if (pastLastModul >= 20)
             {
                 SpawnLevel();
             }
@@ -1435,14 +1435,14 @@ public class GameManager : MonoBehaviour {
             // The camera pulls out as forward speed rises. At velocity 32 (the deviation) the
             // offset is +10 x, -4.66 y and -1 z from the base position. Reverse speed is clamped
             // to 0.
-            float xz = -1f / cameraTweenDeviation * velocity;
-            float yz = -4.66f / cameraTweenDeviation * velocity;
-            float zoom = 10f / cameraTweenDeviation * velocity;
+            float zoomZ = -1f / cameraTweenDeviation * velocity;
+            float zoomY = -4.66f / cameraTweenDeviation * velocity;
+            float zoomX = 10f / cameraTweenDeviation * velocity;
             float tweenSpeed = 0.5f;
 
-            float movex = Mathf.Lerp(cameraMain.localPosition.x, zoom + 18.6f, tweenSpeed);
-            float movey = Mathf.Lerp(cameraMain.localPosition.y, yz + -5.76f, tweenSpeed);
-            float movez = Mathf.Lerp(cameraMain.localPosition.z, xz + -2f, tweenSpeed);
+            float movex = Mathf.Lerp(cameraMain.localPosition.x, zoomX + 18.6f, tweenSpeed);
+            float movey = Mathf.Lerp(cameraMain.localPosition.y, zoomY + -5.76f, tweenSpeed);
+            float movez = Mathf.Lerp(cameraMain.localPosition.z, zoomZ + -2f, tweenSpeed);
             cameraMain.localPosition = new Vector3(movex, movey, movez);
 
             // DISTANCE
@@ -1474,15 +1474,15 @@ public class GameManager : MonoBehaviour {
             if (d >= (500 + level * 500))
             {
                 level++;
-                bool bg = false;
+                bool aheadOfGhost = false;
 
                 if (againstGhost)
                 {
                     if (ghostTransform.position.z < mc.body.transform.position.z)
-                        bg = true;
+                        aheadOfGhost = true;
                 }
 
-                levelCompletedView.LevelCompleted(level, bg);
+                levelCompletedView.LevelCompleted(level, aheadOfGhost);
                 maxDistanceText.Text = "/ " + ((level + 1) * 500) + "m";
             }
 

@@ -344,14 +344,14 @@ public class GarageManager : MonoBehaviour {
         // The list width is scaled to a 768-unit-tall layout by the aspect ratio. A 16:9 screen
         // gives 1365.3.
         float WIDTH = sw / (float)sh * 768f;
-        UIScrollList uiscl = ListCar.GetComponent<UIScrollList>();
+        UIScrollList carList = ListCar.GetComponent<UIScrollList>();
 
-        for (int i = 0; i < uiscl.Count; i++)
+        for (int i = 0; i < carList.Count; i++)
         {
-            carButton.Add(uiscl.GetItem(i).transform.GetComponentInChildren<UIButton>());
+            carButton.Add(carList.GetItem(i).transform.GetComponentInChildren<UIButton>());
             // The lock object is assumed to be the first child of the first child of each list
             // item. Its active state is treated as "vehicle not owned".
-            carLocks.Add(uiscl.GetItem(i).transform.GetChild(0).GetChild(0).gameObject);
+            carLocks.Add(carList.GetItem(i).transform.GetChild(0).GetChild(0).gameObject);
 
             Renderer[] carRenderers = carButton[i].GetComponentsInChildren<Renderer>();
             foreach (Renderer r in carRenderers)
@@ -359,18 +359,18 @@ public class GarageManager : MonoBehaviour {
                 r.material.shader = shaderGelap;
             }
 
-            Transform bg = carButton[i].transform.GetChild(0).GetChild(0);
-            bg.renderer.material.shader = shaderGelap;
+            Transform priceLabel = carButton[i].transform.GetChild(0).GetChild(0);
+            priceLabel.renderer.material.shader = shaderGelap;
             
             int price = Database.price_car[i];
-            bg.GetComponent<SpriteText>().Text = price + "";
+            priceLabel.GetComponent<SpriteText>().Text = price + "";
 
             carButton[i].gameObject.transform.localScale = new Vector3(0.8f, 0.8f, 1.0f);
 
             carButton[i].SetValueChangedDelegate(ListCarHandler);
         }
 
-        uiscl.SetSelectedItem(selectedCar);
+        carList.SetSelectedItem(selectedCar);
 
         carButton[selectedCar].gameObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
@@ -380,27 +380,27 @@ public class GarageManager : MonoBehaviour {
             r.material.shader = shaderTerang;
         }
 
-        uiscl.viewableArea = new Vector2(WIDTH, 160);
+        carList.viewableArea = new Vector2(WIDTH, 160);
         // Unlock Button
         unlockBt = nextBt.transform.GetChild(0).GetComponent<UIButton>();
 
 
         
         //LOAD LIST LEVEL
-        UIScrollList uisct = ListLevels.GetComponent<UIScrollList>();
-        for (int i = 0; i < uisct.Count; i++)
+        UIScrollList levelList = ListLevels.GetComponent<UIScrollList>();
+        for (int i = 0; i < levelList.Count; i++)
         {
-            levelButton.Add(uisct.GetItem(i).transform.GetComponentInChildren<UIButton>());
+            levelButton.Add(levelList.GetItem(i).transform.GetComponentInChildren<UIButton>());
 
             levelButton[i].transform.renderer.material.shader = shaderGelap;
-            Transform bg = levelButton[i].transform.FindChild("LabelDistance");
-            bg.renderer.material.shader = shaderGelap;
+            Transform distanceLabel = levelButton[i].transform.FindChild("LabelDistance");
+            distanceLabel.renderer.material.shader = shaderGelap;
             levelButton[i].transform.FindChild("LabelDistance").renderer.material.shader = shaderGelap;
             levelButton[i].transform.FindChild("Trophy").renderer.material.shader = shaderGelap;
 
 
             int dist = PlayerPrefs.GetInt("Distance" + i, 0);
-            bg.GetComponent<SpriteText>().Text = dist + "";
+            distanceLabel.GetComponent<SpriteText>().Text = dist + "";
             
             GameObject levLock = levelButton[i].transform.FindChild("LevelLock").gameObject;
             levelLocks.Add(levLock);
@@ -528,10 +528,10 @@ public class GarageManager : MonoBehaviour {
         // Return From Game
 
 
-        int temp = PlayerPrefs.GetInt("isReturned", 0);
+        int returned = PlayerPrefs.GetInt("isReturned", 0);
         // A flag of 1 means the player came back from a race, so the menu opens on mode selection.
         // Nothing here resets the saved flag.
-        if (temp == 1)
+        if (returned == 1)
         {
             isReturn = true;
         }
@@ -810,7 +810,7 @@ public class GarageManager : MonoBehaviour {
             UpgradeUI.SetActive(false);
             ModeUI.SetActive(false);
 
-            UIScrollList uiscl = ListLevels.GetComponent<UIScrollList>();
+            UIScrollList levelList = ListLevels.GetComponent<UIScrollList>();
 
             bool lockState = levelLocks[selectedLevel].activeInHierarchy;
 
@@ -822,16 +822,16 @@ public class GarageManager : MonoBehaviour {
             foreach(UIButton bt in levelButton)
             {
                 bt.transform.localScale = Vector3.one;
-                uiscl.RepositionItems();
+                levelList.RepositionItems();
             }
 
             Debug.Log("selectedLevel : " + selectedLevel);
-            uiscl.ScrollToItem(selectedLevel, 1.5f, EZAnimation.EASING_TYPE.BACK_OUT);
+            levelList.ScrollToItem(selectedLevel, 1.5f, EZAnimation.EASING_TYPE.BACK_OUT);
             levelButton[selectedLevel].transform.renderer.material.shader = shaderTerang;
             levelButton[selectedLevel].transform.FindChild("LabelDistance").renderer.material.shader = shaderTerang;
             levelButton[selectedLevel].transform.FindChild("Trophy").renderer.material.shader = shaderTerang;
 
-            uiscl.SetSelectedItem(selectedLevel);
+            levelList.SetSelectedItem(selectedLevel);
 
             levelButton[selectedLevel].transform.localScale = new Vector3(1.2f, 1.2f, 1.0f);
 
@@ -1420,8 +1420,8 @@ public class GarageManager : MonoBehaviour {
         nextBt.collider.enabled = !lockState;
         nextBt.renderer.enabled = !lockState;
 
-        Renderer[] criders = carButton[idx].GetComponentsInChildren<Renderer>();
-        foreach (Renderer r in criders)
+        Renderer[] selectedRenderers = carButton[idx].GetComponentsInChildren<Renderer>();
+        foreach (Renderer r in selectedRenderers)
         {
             r.material.shader = shaderTerang;
         }
@@ -1912,16 +1912,16 @@ public class GarageManager : MonoBehaviour {
         Debug.Log("OnJoinedRoom : " + PhotonNetwork.room.name);
         // The world comes from the room, not from the local choice, so someone joining another
         // player's room loads that player's world.
-        int myinfo = (int)PhotonNetwork.room.customProperties["L"];
+        int roomLevel = (int)PhotonNetwork.room.customProperties["L"];
 
         // The match fee is only charged once a room is actually joined. This change to cash is not
         // written to PlayerPrefs here.
         cash -= 100;
         cashText.Text = cash.ToString();
 
-        Debug.Log("Level Value : " + myinfo);
+        Debug.Log("Level Value : " + roomLevel);
 
-        selectedLevel = myinfo;
+        selectedLevel = roomLevel;
         LoadNetworkLevel();
 
         // Network race

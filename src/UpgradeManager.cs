@@ -299,10 +299,10 @@ public class UpgradeManager : MonoBehaviour {
 		float interval = level/15f;
 
 		// The tank holds 180 at level 0 and 300 at level 15. Level 6 gives 228.
-		float tankyMini = 180f + (120f*interval);
+		float tankSize = 180f + (120f*interval);
 
-		Debug.Log("Gas Tank : "+tankyMini);
-		car.fuelTank = tankyMini;
+		Debug.Log("Gas Tank : "+tankSize);
+		car.fuelTank = tankSize;
 	
 	}
 
