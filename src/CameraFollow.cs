@@ -41,7 +41,7 @@ public class CameraFollow : MonoBehaviour
 	void TrackPlayer ( )
 	{
 		float targetX = transform.position.z;
-		float targetY = transform.position.y;;
+		float targetY = transform.position.y;
 
 		if ( CheckXMargin ( ) )
 			targetX = Mathf.Lerp ( transform.position.z, target.position.z, xSmooth * Time.deltaTime );
